@@ -15,6 +15,7 @@ public static class Scenes
 	{
 		Engine.scenes["splash"] = () => Make("splash").AddComponent<SplashScreen>();
 		Engine.scenes["gameplay"] = Gameplay;
+		Engine.scenes["outro"] = Outro;
 	}
 
 	static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, int layer = 0, string tag = "Untagged")
@@ -133,6 +134,32 @@ public static class Scenes
 		Sound(Make("intro kibice bottom", intro), "kibice", true);
 	}
 
+	static void Outro()
+	{
+		Make("GameAudio").AddComponent<GameAudio>();
+		GameObject outro = Make("Outro"), explosion = Make("explosion");
+		var outroScript = outro.AddComponent<OutroScript>();
+		outro.AddComponent<Animator>().AddEvent(1, "Explosion");
+
+		var animator = explosion.AddComponent<Animator>();
+		animator.enabled = false;
+		animator.AddEvent(0.5f, "PlaySound", "sledzie");
+		animator.AddEvent(1, "HideMoonAndPlayer");
+		animator.AddEvent(2, "Herrings");
+		var script = explosion.AddComponent<OutroExplosionScript>();
+		Sound(explosion, "sledzie", true, 0);
+		script.winner = Make("winner").transform;
+		Art(script.winner.gameObject, null);
+		script.moon = Make("moon", null, 0, -3).transform;
+		Art(script.moon.gameObject, "moon");
+		script.particles = Particles("particles", null, false).transform;
+		script.winner0Sprite = new Sprite { name = "winner 0" };
+		script.winner1Sprite = new Sprite { name = "winner 1" };
+		script.moonAfterSprite = new Sprite { name = "moon after" };
+		outroScript.explosion = explosion.transform;
+		outroScript.particles = script.particles;
+	}
+
 	static GameObject Background(string name, GameObject space, float y)
 	{
 		GameObject o = Make(name, space, 0, y);
@@ -176,7 +203,7 @@ public static class Scenes
 		GameObject o = Make("Player" + index, null, 4 * index - 2, 5, 8);
 		var player = o.AddComponent<Player>();
 		player.playerIndex = index;
-		Body(o).mass = 2;
+		Body(o).mass = 1.25f;
 		Box(o, 1, 2).sharedMaterial = material;
 
 		GameObject parts = Make("parts", o);

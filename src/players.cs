@@ -77,7 +77,7 @@ public class Players : Singleton<Players>
 		camPos.x /= 4;
 		// Camera centre never goes below 4.65 above the deadly lower bound, matching the minimum
 		// size below.
-		camPos.y = Mathf.Max(camPos.y, mapLowerBound.y - 4.65f);
+		camPos.y = Mathf.Max(camPos.y, mapLowerBound.y + 4.65f);
 		camPos.z = -10;
 
 		// Size covers half the vertical gap plus a margin of 5, capped by the distance to the

@@ -18,15 +18,17 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		internal static HashSet<string> held = new HashSet<string>(), wasHeld = new HashSet<string>();
-		internal static HashSet<string> down = new HashSet<string>(), up = new HashSet<string>();
+		internal static HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+		internal static HashSet<string> goneDown = new HashSet<string>(), goneUp = new HashSet<string>();
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 
+		/// <summary>The changes since the last frame are this frame's edges, so a release and a new press between two frames both count.</summary>
 		internal static void Edges()
 		{
-			down = new HashSet<string>(held.Except(wasHeld));
-			up = new HashSet<string>(wasHeld.Except(held));
-			wasHeld = new HashSet<string>(held);
+			(down, goneDown) = (goneDown, down);
+			(up, goneUp) = (goneUp, up);
+			goneDown.Clear();
+			goneUp.Clear();
 		}
 
 		public static bool anyKeyDown { get { return down.Count > 0; } }
