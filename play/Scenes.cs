@@ -76,6 +76,11 @@ public static class Scenes
 			Physics2D.IgnoreLayerCollision(0, 9 + i);
 		}
 		Engine.layerNames[13] = "door";
+		Physics2D.IgnoreLayerCollision(0, 13);
+		// The herrings' own layer meets only the players' own colliders, so that hazards and walls meet only those too.
+		Engine.layerNames[14] = "herrings";
+		for (int i = 0; i < 32; i++)
+			if (i != 8) Physics2D.IgnoreLayerCollision(14, i);
 
 		GameObject cameraContainer = Make("cameraContainer", null, 0, 5);
 		GameObject mainCamera = Make("Main Camera", cameraContainer, tag: "MainCamera");
@@ -116,7 +121,7 @@ public static class Scenes
 		map.partsProbability = new[] { 0, 2, 1, 1, 1, 1, 1 };
 		map.mapPartsPrefabs = Enumerable.Range(0, 7).Select(i => MapPart(i, prefabs, map.partHeight)).ToArray();
 
-		GameObject herrings = Make("deadlyHerrings", null, 0, 1.5f);
+		GameObject herrings = Make("deadlyHerrings", null, 0, -60, 14);
 		Body(herrings);
 		Box(herrings, 9, 2);
 		herrings.AddComponent<Herrings>();

@@ -11,6 +11,8 @@ public static class Play
 	/// <summary>A new process's state: the intro ahead, time running, nothing held.</summary>
 	public static void Start(string level = "gameplay")
 	{
+		foreach (string name in new[] { "W", "A", "S", "D", "UpArrow", "DownArrow", "LeftArrow", "RightArrow", "Player0Button", "Player1Button" }) Engine.Release(name);
+		foreach (string axis in new[] { "Player0Horizontal", "Player0Vertical", "Player1Horizontal", "Player1Vertical" }) Engine.SetAxis(axis, 0);
 		Map.intro = true;
 		Time.timeScale = 1;
 		Time.fixedDeltaTime = 0.02f;
