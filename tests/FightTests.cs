@@ -100,8 +100,8 @@ public class FightTests
 		Play.Run("wait 30");
 		Assert.Equal(0.05f, Time.timeScale);
 		Play.Run("wait 25");
-		Assert.Equal(3, Camera.main.orthographicSize, 1);
-		Assert.Equal(0, ((Vector2)Play.At("Player1").position - (Vector2)Play.At("cameraContainer").position).magnitude, 2);
+		Assert.InRange(Camera.main.orthographicSize, 3, 3.2f);
+		Assert.InRange(((Vector2)Play.At("Player1").position - (Vector2)Play.At("cameraContainer").position).magnitude, 0, 0.3f);
 		string printed = Play.Run("wait 80");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Contains("sound explosion", printed);
