@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -29,11 +30,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (GameObject o in Engine.objects.ToArray())
-				if (o.activeInHierarchy)
-					foreach (Component c in o.components)
-						if (type.IsInstanceOfType(c) && Alive(c)) return c;
-			return null;
+			return Engine.Live().FirstOrDefault(c => type.IsInstanceOfType(c) && Alive(c));
 		}
 	}
 

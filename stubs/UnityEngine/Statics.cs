@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 	}
 
-	public enum KeyCode { None, Space, W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow }
+	public enum KeyCode { Space, W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow }
 
 	public static class Input
 	{
@@ -115,7 +115,7 @@ namespace UnityEngine
 
 		static List<BoxCollider2D> Colliders()
 		{
-			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
+			return Engine.Live().OfType<BoxCollider2D>().Where(c => c.enabled).ToList();
 		}
 
 		/// <summary>A collider's body: the Rigidbody2D on its object or its nearest ancestor.</summary>
@@ -132,7 +132,7 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.deltaTime;
-			foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+			foreach (Rigidbody2D body in Engine.Live().OfType<Rigidbody2D>())
 			{
 				body.velocity += new Vector2(0, -9.81f) * body.gravityScale * dt;
 				body.transform.position += (Vector3)(body.velocity * dt);
