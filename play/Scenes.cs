@@ -75,9 +75,10 @@ public static class Scenes
 			Engine.layerNames[9 + i] = "player" + i + "parts";
 			Physics2D.IgnoreLayerCollision(0, 9 + i);
 		}
+		// Doors meet the players and their parts; the herrings' own layer meets only the players' own colliders,
+		// so that hazards and walls meet only those and a falling door or the rising herrings pass through the map.
 		Engine.layerNames[13] = "door";
 		Physics2D.IgnoreLayerCollision(0, 13);
-		// The herrings' own layer meets only the players' own colliders, so that hazards and walls meet only those too.
 		Engine.layerNames[14] = "herrings";
 		for (int i = 0; i < 32; i++)
 			if (i != 8) Physics2D.IgnoreLayerCollision(14, i);
