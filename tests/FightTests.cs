@@ -12,17 +12,10 @@ public class FightTests
 		return Play.Run("hold D", "press Player0Button", "release D", "wait 1");
 	}
 
-	static void Launched()
-	{
-		Play.Start();
-		Play.Skip();
-		Play.Run("wait 30");
-	}
-
 	[Fact]
 	public void AHandHitBreaksArmourThenDrawsBloodWithDoubleDamage()
 	{
-		Launched();
+		Play.Launched();
 		Assert.Contains("sound armorBreak", Punch());
 		Assert.NotNull(Play.Get<Rigidbody2D>("garbage/armor"));
 		Assert.NotNull(Play.Get<BoxCollider2D>("garbage/armor"));
@@ -41,7 +34,7 @@ public class FightTests
 	[Fact]
 	public void AHandOutsideADashDoesNoDamage()
 	{
-		Launched();
+		Play.Launched();
 		Play.At("Player0").position = Play.At("Player1").position + new Vector3(-1, 0);
 		Assert.DoesNotContain("armorBreak", Play.Run("wait 5"));
 		Assert.Equal(Vector2.zero, Play.Get<Rigidbody2D>("Player1").velocity);
@@ -50,7 +43,7 @@ public class FightTests
 	[Fact]
 	public void EachPressWhileShockedSpendsAClickUntilThePlayerRecovers()
 	{
-		Launched();
+		Play.Launched();
 		Punch();
 		Play.Get<Rigidbody2D>("Player1").velocity = Vector2.zero;
 		string printed = Play.Run("hold LeftArrow", "press Player1Button", "press Player1Button", "press Player1Button", "press Player1Button");
@@ -69,7 +62,7 @@ public class FightTests
 	[Fact]
 	public void ASecondHitOnTheHeadIsAHeadshot()
 	{
-		Launched();
+		Play.Launched();
 		Assert.DoesNotContain("headshot!", Punch(true));
 		string printed = Punch(true);
 		Assert.Contains("sound headshot!", printed);
@@ -80,7 +73,7 @@ public class FightTests
 	[Fact]
 	public void TheHerringsTakeOnlyTheFirstPlayerTheyTouch()
 	{
-		Launched();
+		Play.Launched();
 		Transform herrings = Play.At("deadlyHerrings");
 		herrings.position = Play.At("Player0").position - new Vector3(0, 2.1f);
 		string printed = Play.Run("wait 2");
@@ -94,7 +87,7 @@ public class FightTests
 	[Fact]
 	public void ADeathSlowsTimeZoomsInBlowsThePlayerApartAndTheSurvivorWins()
 	{
-		Launched();
+		Play.Launched();
 		Play.At("Player0").position += new Vector3(0, 5);
 		Play.At("deadlyHerrings").position = Play.At("Player1").position - new Vector3(0, 2.1f);
 		Play.Run("wait 30");

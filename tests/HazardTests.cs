@@ -7,9 +7,7 @@ public class HazardTests
 	/// <summary>After the launch: map part `index` with its middle just above the players; returns the hazard.</summary>
 	static Transform Hazard(int index, string name)
 	{
-		Play.Start();
-		Play.Skip();
-		Play.Run("wait 30");
+		Play.Launched();
 		float middle = Play.At("Player0").position.y + 4;
 		var part = (GameObject)Object.Instantiate(Map.instance.mapPartsPrefabs[index], new Vector3(0, middle - 7.72f), new Quaternion());
 		return part.transform.FindChild(name);

@@ -5,17 +5,10 @@ using Xunit;
 /// <summary>Flying, wall cling and jump, dash, camera and shakes, tube growth and backdrop, after the intro's launch.</summary>
 public class MovementTests
 {
-	static void Launched()
-	{
-		Play.Start();
-		Play.Skip();
-		Play.Run("wait 30");
-	}
-
 	[Fact]
 	public void KeysAndSticksFlyThePlayersAndTheJetpackFollows()
 	{
-		Launched();
+		Play.Launched();
 		Play.Run("hold W", "axis Player1Horizontal -1", "wait 2");
 		Assert.Equal(new Vector2(0, 2), Play.Get<Rigidbody2D>("Player0").velocity);
 		Assert.Equal(new Vector2(2, 0), Play.Get<Rigidbody2D>("Player1").velocity);
@@ -31,7 +24,7 @@ public class MovementTests
 	[Fact]
 	public void FlyingIntoAWallClingsAndTheButtonJumpsOff()
 	{
-		Launched();
+		Play.Launched();
 		Play.Run("hold A", "wait 70");
 		Assert.Equal(-4.5f, Play.At("Player0").position.x, 2);
 		Assert.True(Play.Get<Animator>("Player0/parts").GetBool("walledLeft"));
@@ -45,7 +38,7 @@ public class MovementTests
 	[Fact]
 	public void ADashPushesHarderBelowTheCameraAndEndsHalved()
 	{
-		Launched();
+		Play.Launched();
 		Play.Run("hold W", "press Player0Button", "release W");
 		Assert.Equal(new Vector2(0, 8), Play.Get<Rigidbody2D>("Player0").velocity);
 		Assert.True(Play.Get<Animator>("Player0/parts").GetBool("attacking"));
@@ -61,7 +54,7 @@ public class MovementTests
 	[Fact]
 	public void ADashIntoAWallStopsWithASoundAndAShake()
 	{
-		Launched();
+		Play.Launched();
 		Play.Run("hold A", "wait 20");
 		Play.Run("press Player0Button", "release A");
 		int frames = 0;
@@ -76,7 +69,7 @@ public class MovementTests
 	[Fact]
 	public void TheCameraEasesToThePlayersAboveTheHerringsUnlessTimeIsSlowed()
 	{
-		Launched();
+		Play.Launched();
 		Transform container = Play.At("cameraContainer");
 		Play.At("Player0").position = new Vector3(-2, 60);
 		Play.At("Player1").position = new Vector3(2, 40);
@@ -100,7 +93,7 @@ public class MovementTests
 	[Fact]
 	public void ShakesAddUpAndAreDroppedWhenTheyEnd()
 	{
-		Launched();
+		Play.Launched();
 		Transform camera = Play.At("Main Camera");
 		ShakeControl.Shake(new RotationShake(10, 0.1f, false));
 		ShakeControl.Shake(new DirectionShake(new Vector2(1, 0), 0.1f, 0.1f));
@@ -116,7 +109,7 @@ public class MovementTests
 	[Fact]
 	public void TheTubeGrowsAboveTheTopPlayerAndLiftsTheHerrings()
 	{
-		Launched();
+		Play.Launched();
 		Transform map = Play.At("Map"), herrings = Play.At("deadlyHerrings");
 		Play.At("Player0").position = new Vector3(-2, 200);
 		for (int frame = 0; frame < 12; frame++)
@@ -134,7 +127,7 @@ public class MovementTests
 	[Fact]
 	public void TheBackdropFollowsTheCameraAndScrollsAgainstThePlayers()
 	{
-		Launched();
+		Play.Launched();
 		Play.Run("hold W", "hold UpArrow", "hold LeftArrow", "wait 2");
 		Assert.Equal(new Vector2(0, -4), Play.Get<Rigidbody2D>("background0").velocity);
 		Assert.Equal(new Vector2(0, -4), Play.Get<Rigidbody2D>("background1").velocity);

@@ -24,10 +24,7 @@ public static class Play
 	/// <summary>Runs typed commands and returns what they printed.</summary>
 	public static string Run(params string[] lines)
 	{
-		var printed = new StringWriter();
-		Engine.output = printed;
-		foreach (string line in lines) Program.Run(line);
-		return printed.ToString();
+		return Capture(() => { foreach (string line in lines) Program.Run(line); });
 	}
 
 	public static string Capture(System.Action action)
@@ -39,6 +36,14 @@ public static class Play
 	}
 
 	public static void Skip() { Run("press Player0Button"); }
+
+	/// <summary>The gameplay scene after the intro's launch has ended.</summary>
+	public static void Launched()
+	{
+		Start();
+		Skip();
+		Run("wait 30");
+	}
 
 	public static T Get<T>(string path) where T : Component { return Engine.Find(path).GetComponent<T>(); }
 	public static Transform At(string path) { return Engine.Find(path).transform; }

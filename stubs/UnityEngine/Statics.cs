@@ -140,13 +140,14 @@ namespace UnityEngine
 			}
 
 			var colliders = Colliders();
+			var bodies = colliders.Select(Body).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					BoxCollider2D a = colliders[i], b = colliders[j];
-					Rigidbody2D bodyA = Body(a), bodyB = Body(b);
-					if (bodyA == bodyB || parted[a.gameObject.layer, b.gameObject.layer] || !Object.Alive(a) || !Object.Alive(b)) continue;
+					Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
+					if (bodyA == bodyB || parted[a.gameObject.layer, b.gameObject.layer]) continue;
 					Vector2 pa = a.transform.position, pb = b.transform.position;
 					Vector2 overlap = (a.size + b.size) / 2 - new Vector2(Math.Abs(pa.x - pb.x), Math.Abs(pa.y - pb.y));
 					if (overlap.x <= 1e-4f || overlap.y <= 1e-4f) continue;
