@@ -9,9 +9,7 @@ public class CameraBounds : MonoBehaviour
 
 	void Awake()
 	{
-		// Treats the camera rect centre as the world-space centre, so top and bottom assume a
-		// camera at the origin.
-		center = camera.rect.center;
+		center = camera.transform.position;
 		top = center.y + camera.orthographicSize;
 		bottom = center.y - camera.orthographicSize;
 

@@ -53,6 +53,7 @@ public class Players : Singleton<Players>
 			// Only the first two players are kept; the rest are destroyed at start.
 			if (i >= playersCount) Destroy(players[i].gameObject);
 		}
+		if (players.Length > playersCount) System.Array.Resize(ref players, playersCount);
 	}
 
 	void Update()

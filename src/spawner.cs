@@ -19,6 +19,7 @@ public class Spawner : Singleton<Spawner>
 		GameObject part = green ? bloodGreenParticlesDirectional : bloodRedParticlesDirectional;
 		Transform spawned = (Instantiate(part) as GameObject).transform;
 		float angle = Vector2.Angle(new Vector2(1, 0), direction);
+		if (direction.y < 0) angle = -angle;
 		spawned.position = pos;
 		spawned.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
 		spawned.parent = parent;

@@ -29,6 +29,12 @@ public class FightTests
 		Assert.Contains("sound krwawy cios", Punch());
 		Assert.Equal("blood green directional(Clone)", Play.At("Player1/parts/handL").GetChild(0).name);
 		Assert.Equal(new Vector2(6.4f, 0), Play.Get<Rigidbody2D>("Player1").velocity);
+
+		// An upward blow sprays the blood back down along it.
+		Play.Get<Rigidbody2D>("Player1").velocity = Vector2.zero;
+		Play.At("Player0").position = Play.At("Player1").position + new Vector3(-1.2f, -0.3f);
+		Play.Run("hold D", "hold W", "press Player0Button", "release D", "release W", "wait 1");
+		Assert.Equal(225, Play.At("Player1/parts/handL").GetChild(1).rotation.eulerAngles.z, 0);
 	}
 
 	[Fact]

@@ -127,7 +127,11 @@ public class MovementTests
 	[Fact]
 	public void TheBackdropFollowsTheCameraAndScrollsAgainstThePlayers()
 	{
-		Play.Launched();
+		// A third player in the array is let go at start and counts for nothing.
+		Play.Start();
+		Players.instance.players = Players.instance.players.Append(((GameObject)Object.Instantiate(Engine.Find("Player1"))).transform).ToArray();
+		Play.Skip();
+		Play.Run("wait 30");
 		Play.Run("hold W", "hold UpArrow", "hold LeftArrow", "wait 2");
 		Assert.Equal(new Vector2(0, -4), Play.Get<Rigidbody2D>("background0").velocity);
 		Assert.Equal(new Vector2(0, -4), Play.Get<Rigidbody2D>("background1").velocity);

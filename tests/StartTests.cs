@@ -80,6 +80,6 @@ public class StartTests
 	{
 		Play.Start();
 		float[] bounds = { CameraBounds.left, CameraBounds.right, CameraBounds.top, CameraBounds.bottom, CameraBounds.width, CameraBounds.height };
-		Assert.Equal(new[] { -6.2f, 6.2f, 5.15f, -4.15f, 12.4f, 9.3f }, bounds.Select(b => (float)System.Math.Round(b, 2)));
+		Assert.Equal(new[] { -6.2f, 6.2f, 9.65f, 0.35f, 12.4f, 9.3f }, bounds.Select(b => (float)System.Math.Round(b, 2)));
 	}
 }
