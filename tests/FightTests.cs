@@ -4,12 +4,12 @@ using Xunit;
 /// <summary>Hand hits, armour, blood, shock recovery, headshots, herrings, death, the winner and the outro.</summary>
 public class FightTests
 {
-	/// <summary>Player0 dashes its right hand into Player1's left hand, or its head when high.</summary>
-	static string Punch(bool high = false)
+	/// <summary>Player0 dashes its right hand into Player1's left hand, up and right into it when rising, or into its head when high.</summary>
+	static string Punch(bool high = false, bool rising = false)
 	{
 		Play.Get<Rigidbody2D>("Player1").velocity = Vector2.zero;
-		Play.At("Player0").position = Play.At("Player1").position + (high ? new Vector3(-0.85f, 0.6f) : new Vector3(-1.2f, 0));
-		return Play.Run("hold D", "press Player0Button", "release D", "wait 1");
+		Play.At("Player0").position = Play.At("Player1").position + (high ? new Vector3(-0.85f, 0.6f) : new Vector3(-1.2f, rising ? -0.3f : 0));
+		return Play.Run(rising ? "hold W" : "release W", "hold D", "press Player0Button", "release D", "release W", "wait 1");
 	}
 
 	[Fact]
@@ -31,9 +31,7 @@ public class FightTests
 		Assert.Equal(new Vector2(6.4f, 0), Play.Get<Rigidbody2D>("Player1").velocity);
 
 		// An upward blow sprays the blood back down along it.
-		Play.Get<Rigidbody2D>("Player1").velocity = Vector2.zero;
-		Play.At("Player0").position = Play.At("Player1").position + new Vector3(-1.2f, -0.3f);
-		Play.Run("hold D", "hold W", "press Player0Button", "release D", "release W", "wait 1");
+		Punch(rising: true);
 		Assert.Equal(225, Play.At("Player1/parts/handL").GetChild(1).rotation.eulerAngles.z, 0);
 	}
 

@@ -125,7 +125,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
 

@@ -71,7 +71,6 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
 		public float xMax { get { return x + width; } }
 		public override string ToString() { return FormattableString.Invariant($"({x:0}, {y:0}, {width:0}, {height:0})"); }
 	}
