@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class Herrings : MonoBehaviour {
 
-	bool hehe = false;
+	bool killed = false;
 
 	void OnCollisionEnter2D(Collision2D col)
 	{
 		// Only the first collision kills; later contacts are ignored.
-		if(!hehe)
+		if(!killed)
 		{
 			col.collider.GetComponent<Player>().DeathBy("herringed");
-			hehe = true;
+			killed = true;
 		}
 
 	}

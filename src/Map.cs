@@ -74,9 +74,9 @@ public class Map : Singleton<Map> {
 
 
 		GameObject go = mapPartsPrefabs[lastGeneratedIndex];
-		var transform = (Instantiate(go, position, new Quaternion()) as GameObject).transform;
-		transform.parent = this.transform;
-		currentParts.AddFirst(transform);
+		var part = (Instantiate(go, position, new Quaternion()) as GameObject).transform;
+		part.parent = transform;
+		currentParts.AddFirst(part);
 		// At most partsMax parts exist; the oldest, lowest one is dropped.
 		if(currentParts.Count>partsMax)
 			RemoveLast();

@@ -467,13 +467,13 @@ public class Player : MonoBehaviour
 
 	public void ShowText(int which, float duration = 2)
 	{
-		Sprite srite = null;
-		if (which == 0) srite = aimForTheHead;
-		if (which == 1) srite = chowder;
-		if (which == 2) srite = cryosleep;
-		if (which == 3) srite = headshot;
+		Sprite sprite = null;
+		if (which == 0) sprite = aimForTheHead;
+		if (which == 1) sprite = chowder;
+		if (which == 2) sprite = cryosleep;
+		if (which == 3) sprite = headshot;
 
-		textPlacement.GetComponent<SpriteRenderer>().sprite = srite;
+		textPlacement.GetComponent<SpriteRenderer>().sprite = sprite;
 		StartCoroutine(TextCoroutine(duration));
 	}
 

@@ -153,11 +153,11 @@ public class Players : Singleton<Players>
 	}
 
 	public void UnlockPlayers() {
-		Player playerT;
+		Player player;
 		foreach(Transform p in players) {
-			playerT = p.GetComponent<Player>();
-			playerT.Engage();
-			playerT.ShowText(0, 3f);
+			player = p.GetComponent<Player>();
+			player.Engage();
+			player.ShowText(0, 3f);
 		}
 	}
 
