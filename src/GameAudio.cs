@@ -28,7 +28,7 @@ public class GameAudio :  Singleton<GameAudio>
 		else
 			camPos = new Vector2(0,0);
 
-		playSound(name,(Vector2)camPos);
+		playSound(name,camPos);
 	}
 	
 	public static void playSound(string name, Vector2 pos)

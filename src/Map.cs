@@ -73,8 +73,7 @@ public class Map : Singleton<Map> {
 
 
 
-		GameObject go = mapPartsPrefabs[lastGeneratedIndex];
-		var part = (Instantiate(go, position, new Quaternion()) as GameObject).transform;
+		var part = (Instantiate(mapPartsPrefabs[lastGeneratedIndex], position, new Quaternion()) as GameObject).transform;
 		part.parent = transform;
 		currentParts.AddFirst(part);
 		// At most partsMax parts exist; the oldest, lowest one is dropped.

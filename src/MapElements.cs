@@ -132,7 +132,7 @@ public class SuckerElement : MonoBehaviour
 		}
 
 		if(playerSide)
-			collider.GetComponent<Player>().Suck( (Vector2) (transform.position - collider.transform.position).normalized );
+			collider.GetComponent<Player>().Suck( (transform.position - collider.transform.position).normalized );
 	}
 
 	void OnTriggerStay2D(Collider2D collider)
@@ -151,6 +151,6 @@ public class SuckerElement : MonoBehaviour
 		}
 		
 		if(playerSide)
-			collider.GetComponent<Player>().SuckUpdate( (Vector2) (transform.position - collider.transform.position).normalized );
+			collider.GetComponent<Player>().SuckUpdate( (transform.position - collider.transform.position).normalized );
 	}
 }

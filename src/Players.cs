@@ -45,7 +45,6 @@ public class Players : Singleton<Players>
 
 	void Start()
 	{
-		string[] k = Input.GetJoystickNames();
 		playersCount = 2;
 
 		for (int i=0; i<players.Length; i++)

@@ -36,7 +36,6 @@ namespace UnityEngine
 		public static bool GetButtonUp(string buttonName) { return up.Contains(buttonName); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float value) ? value : 0; }
-		public static string[] GetJoystickNames() { return new string[0]; }
 	}
 
 	public static class Screen
